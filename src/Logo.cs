@@ -5,6 +5,9 @@ public class Logo : MonoBehaviour {
 	public UIPanelManager panelManager;
 	// Use this for initialization
 	void Start () {
+		// The game starts here, so the saved stats and coins are read once.
+		ScoringSystem.LoadData();
+		RewardCoins.LoadData();
 		
 		// Reuses an existing "myfacebook" object so returning to this scene does not create a
 		// second one.

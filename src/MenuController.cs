@@ -219,7 +219,7 @@ public class MenuController : MonoBehaviour {
 		sm.PlaySound(eSound.Button_Click);
 
 		GenricPopup.Instance.Confirm ("RESET", "DO YOU WANT TO RESET YOUR GAME PROGRESSION AND START FRON BEGINING.", false, (eConfirmChoice ch) =>{
-			if(ch == eConfirmChoice.YES){
+			if(ch == eConfirmChoice.Yes){
 				// Only the level pointer is reset. Scoring stats and coins are left as they are.
 				PlayerPrefs.SetInt("CurrentLevelNumber", 1);
 				Globals.currentLevelNumber = 1;

@@ -7,6 +7,6 @@ public class RoadEndIndicator : MonoBehaviour {
 	/// </summary>
 	void OnTriggerEnter(Collider collider)
 	{
-		Object.Destroy(collider.gameObject);
+		Object.Destroy(collider.transform.parent.gameObject);
 	}
 }
