@@ -36,8 +36,9 @@ public static class Host {
 	public static void Command(string line) {
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		KeyCode key;
-		if (w.Length == 2 && w[0] == "wait") {
-			for (float t = 0; t < float.Parse(w[1], CultureInfo.InvariantCulture); t += 1 / Fps) Engine.Frame(1 / Fps);
+		float seconds;
+		if (w.Length == 2 && w[0] == "wait" && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) {
+			for (float t = 0; t < seconds; t += 1 / Fps) Engine.Frame(1 / Fps);
 			return;
 		}
 		if (w.Length == 3 && w[0] == "click") {
@@ -48,8 +49,9 @@ public static class Host {
 		else if (w.Length == 3 && w[0] == "enter") {
 			GameObject trigger = Find(w[1]), other = Find(w[2]);
 			if (trigger == null || other == null) return;
-			Collider collider = trigger.GetComponentInChildren<Collider>();
-			if (collider.enabled) collider.gameObject.SendMessageUpwards("OnTriggerEnter", other.GetComponentInChildren<Collider>());
+			Collider collider = trigger.GetComponentInChildren<Collider>(), entering = other.GetComponentInChildren<Collider>();
+			if (collider == null || entering == null) Console.WriteLine("no collider on " + (collider == null ? w[1] : w[2]));
+			else if (collider.enabled) collider.gameObject.SendMessageUpwards("OnTriggerEnter", entering);
 			else Console.WriteLine(w[1] + "'s collider is off");
 		}
 		else {
@@ -62,7 +64,9 @@ public static class Host {
 
 	static GameObject Find(string name) {
 		string[] p = name.Split('#');
-		GameObject g = Engine.All().Where(o => o.activeInHierarchy && o.name == p[0]).Skip(p.Length > 1 ? int.Parse(p[1]) - 1 : 0).FirstOrDefault();
+		GameObject[] found = Engine.All().Where(o => o.activeInHierarchy && o.name == p[0]).ToArray();
+		int n = 1;
+		GameObject g = (p.Length == 1 || int.TryParse(p[1], out n)) && n >= 1 && n <= found.Length ? found[n - 1] : null;
 		if (g == null) Console.WriteLine("no active object " + name);
 		return g;
 	}
