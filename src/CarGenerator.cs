@@ -28,15 +28,19 @@ public class CarGenerator : MonoBehaviour {
 		get { return Globals.currentLevel + "/" + gameObject.name; }
 	}
 
-	float Interval {
+	float Added {
 		get {
 			float added;
 			widening.TryGetValue(Key, out added);
-			return interval + added;
+			return added;
 		}
 	}
 
+	float Interval {
+		get { return interval + Added; }
+	}
+
 	public void IncreaseGenerationInterval(){
-		widening[Key] = Interval - interval + 1;
+		widening[Key] = Added + 1;
 	}
 }
