@@ -77,7 +77,8 @@ public class InGameController : MonoBehaviour {
 				PauseClick();
 				fBackKeyInputTime 	= Time.realtimeSinceStartup + 1.0f;
 			}
-			else
+			// Only the pause popup resumes. A win, crash or backed-up popup keeps the game stopped.
+			else if (confirmFrom == "PAUSEMENU")
 			{
 				ResumeClick();
 			}
@@ -86,7 +87,7 @@ public class InGameController : MonoBehaviour {
 
 	/// <summary>
 	/// Counts the win, then advances and saves the level number. The next and retry buttons rely on
-	/// the level number already pointing at the following level.
+	/// the level number already pointing at the following level, which after the last stays 35.
 	/// </summary>
 	public void ShowWinPopup(){
 		winPopup.SetActive(true);
@@ -100,8 +101,10 @@ public class InGameController : MonoBehaviour {
 			ScoringSystem.Rank = Globals.currentLevelNumber;
 
 		Globals.currentLevelNumber++;
-		// Level 35 is the last, so the text switches to the all-levels-complete message.
+		// Level 35 is the last, so the text switches to the all-levels-complete message and the
+		// level number stays at 35.
 		if(Globals.currentLevelNumber > 35){
+			Globals.currentLevelNumber = 35;
 			winPopup.transform.Find("txt1").GetComponent<Text>().text = "CONGRATULATION !!";
 			winPopup.transform.Find("txt2").GetComponent<Text>().text = "YOU HAVE COMPLETE ALL LEVEL.";
 		}

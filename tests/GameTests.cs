@@ -127,8 +127,10 @@ public class GameTests {
 		Run("wait 3");
 		Assert.Equal("YOU HAVE COMPLETE ALL LEVEL.", Text("WinPopup/txt2"));
 		Assert.Equal(35, ScoringSystem.Rank);
-		Assert.Contains("CurrentLevelNumber=36", Saved());
+		Assert.Contains("CurrentLevelNumber=35", Saved());
 		Assert.Contains("[sound] Transition at 0.7\n[ads] show default ad", Printed());
+		Run("click InGameController NextLevelClick", "wait 1");
+		Assert.Equal("LEVEL 35", Text("level_number_text"));
 		Run("click InGameController QuikMenuClick", "wait 1");
 		Assert.True(Shown("MenuController"));
 	}
@@ -174,8 +176,8 @@ public class GameTests {
 	public void TouchingCarsCrashOnceAndVibrateOnlyWhenOn() {
 		Menu("vibration=0\n");
 		Play();
-		Run("wait 6", "enter Car Car#2", "enter Car#2 Car");
-		Assert.True(Shown("CollidePopup"));
+		Run("wait 6", "enter Car Car#2", "key Escape", "enter Car#2 Car");
+		Assert.True(Shown("CollidePopup") && Time.timeScale == 0);
 		Assert.Equal(1, ScoringSystem.TotalAccidentCaused);
 		Assert.DoesNotContain("[vibrate]", Printed());
 		Run("click InGameController QuikMenuClick", "wait 1", "click MenuController VibrationClick");
